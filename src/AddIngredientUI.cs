@@ -87,7 +87,7 @@ public class AddIngredientUI : MonoBehaviour
             if (!ingrediente.coltivabile)
             {
                 // Se siamo su Dispensa (isFrigo = false), mostriamo solo quelli in dispensa
-                if (isFrigo == false && ingrediente.tipoConservazione != TipoConservazione.Dispensa) continue;
+                if (isFrigo == false && ingrediente.tipoConservazione != TipoConservazione.Scaffale) continue;
                 // Se siamo su Frigo (isFrigo = true), mostriamo solo quelli in frigo
                 else if (isFrigo == true && ingrediente.tipoConservazione != TipoConservazione.Frigorifero) continue;
             }

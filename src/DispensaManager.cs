@@ -449,6 +449,7 @@ public class DispensaManager : MonoBehaviour
             return;
 
         Image iB = pulsanteCambiaAmbiente.GetComponent<Image>();
+        iB.sprite = s ? spriteVediFrigo : spriteVediDispensa;
     }
 
     public void CambiaAmbiente()

@@ -188,7 +188,7 @@ public class SeedSelectionUI : MonoBehaviour
             popupSpazio.SetActive(true); // Attiviamo il popup
             
             // Identifichiamo la categoria esatta e mostriamo la scritta coordinata
-            if (semeSelezionatoNellaUI.tipoConservazione == TipoConservazione.RipostoNellaDispensa)
+            if (semeSelezionatoNellaUI.tipoConservazione == TipoConservazione.Scaffale)
             {
                 scrittaDispensa.SetActive(true);
                 scrittaFrigo.SetActive(false);
