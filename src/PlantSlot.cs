@@ -86,9 +86,9 @@ public class PlantSlot : MonoBehaviour
                 statoCorrente = Stato.ProntoPerRaccolta;
                 // The shared flag is raised before the pop coroutine starts, so no slot can plant
                 // while any slot is playing its ripening pop; TransizionePopScale clears it at the
-                // end.
+                // end, or the harvest's flight does when the fruit is picked during the pop.
                 isAnyTransitionPlaying = true;
-                StartCoroutine(TransizionePopScale());
+                animazioneRaccoltaCoroutine = StartCoroutine(TransizionePopScale());
             }
         }
     }
@@ -182,8 +182,8 @@ public class PlantSlot : MonoBehaviour
 
         if (animazioneRaccoltaCoroutine != null)
         {
-            // The looping pulse must be stopped before the scale is reset below, or it would keep
-            // rescaling the hidden fruit sprite.
+            // The ripening pop or the looping pulse must be stopped before the scale is reset
+            // below, or it would keep rescaling the hidden fruit sprite.
             StopCoroutine(animazioneRaccoltaCoroutine);
         }
 
@@ -202,9 +202,9 @@ public class PlantSlot : MonoBehaviour
         isAnyTransitionPlaying = true; // Ora non può raccogliere di nuovo
         StartCoroutine(AnimazioneIconaVersoDispensa());
 
-        // The slot becomes free now, while piantaAttuale is still set, because the running
-        // coroutine reads it for the icon and the inventory add. It is cleared only at the end of
-        // the animation.
+        // The slot becomes free now; the coroutine has already taken piantaAttuale for the icon
+        // and the inventory add, and clears it at the end of the animation unless the slot has
+        // been planted again in the meantime.
         statoCorrente = Stato.Libero;
         spriteFruttoRenderer.transform.localScale = Vector3.one; // Scala normale per il prossimo frutto
         spriteFruttoRenderer.gameObject.SetActive(false);
@@ -214,6 +214,8 @@ public class PlantSlot : MonoBehaviour
 
     private IEnumerator AnimazioneIconaVersoDispensa()
     {
+        // Il frutto raccolto, anche se lo slot viene ripiantato prima che l'icona arrivi
+        IngredienteData raccolto = piantaAttuale;
         iconaAnimata.gameObject.SetActive(true);
         Image iconaImage = iconaAnimata.GetComponent<Image>();
         iconaImage.sprite = piantaAttuale.icona;
@@ -261,11 +263,11 @@ public class PlantSlot : MonoBehaviour
         {
             // If GameManager is missing, the counter was already raised but nothing is added to
             // the inventory.
-            GameManager.instance.inventarioDispensa.Add(piantaAttuale);
+            GameManager.instance.inventarioDispensa.Add(raccolto);
         }
 
-        // Prepara lo slot per essere usato di nuovo
-        piantaAttuale = null;
+        // Prepara lo slot per essere usato di nuovo, se non è già stato ripiantato
+        if (statoCorrente == Stato.Libero) piantaAttuale = null;
 
         // Clearing the shared flag here re-enables planting on every slot, not only this one.
         isAnyTransitionPlaying = false; // Ora può crescere un'altra pianta

@@ -72,6 +72,26 @@ public class OrtoTest : Partita
     }
 
     [Fact]
+    public void RaccogliendoDuranteIlPopIlFruttoNascostoNonPulsa()
+    {
+        Gioca(InPrimavera + "click Frutta\nclick Fragola\nclick Pianta\nclick SpazioPianta1\nwait 6.1\nclick SpazioPianta1\nwait 1.5");
+        Assert.Equal(new[] { "Fragola" }, Nomi(GameManager.instance.inventarioDispensa));
+        Assert.Equal(1f, Trova("SpazioPianta1").transform.Find("Frutto").localScale.x);
+    }
+
+    [Fact]
+    public void UnoSpazioRipiantatoPrimaCheLIconaArriviTieneIlNuovoSeme()
+    {
+        // La lattuga e la fragola maturano insieme; l'icona della lattuga riapre i semi mentre vola quella della fragola
+        Gioca(InPrimavera + "click Verdura\nclick Lattuga\nclick Pianta\nclick SpazioPianta2\nclick IconaStagione\nwait 1\nclick Primavera\nwait 1\n"
+            + "click Frutta\nclick Fragola\nclick Pianta\nclick SpazioPianta1\nwait 7\nclick SpazioPianta2\nwait 0.3\nclick SpazioPianta1\nwait 0.45\n"
+            + "click Legumi\nclick Piselli\nclick Pianta\nclick SpazioPianta1\nwait 1");
+        Assert.Equal(new[] { "Lattuga", "Fragola" }, Nomi(GameManager.instance.inventarioDispensa));
+        Assert.DoesNotContain("Exception", Esegui("wait 7\nclick SpazioPianta1\nwait 1"));
+        Assert.Equal("Piselli", GameManager.instance.inventarioDispensa.Last().nomeIngrediente);
+    }
+
+    [Fact]
     public void UnoSpazioDelTipoSbagliatoSiBloccaFinoAUnaSeminaGiusta()
     {
         Gioca(InPrimavera + "click Frutta\nclick Fragola\nclick Pianta\nclick SpazioAlbero1");
