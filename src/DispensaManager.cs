@@ -343,12 +343,13 @@ public class DispensaManager : MonoBehaviour
         {
             GameManager.instance.inventarioDispensa.Remove(ingrediente);
             Debug.Log("Rimosso " + ingrediente.nomeIngrediente + " dall'inventario globale.");
-        }
-        // Never goes below zero, even when base items that were never counted are removed.
-        if (ingredientiAggiuntiContatore > 0)
-        {
-            ingredientiAggiuntiContatore--;
-            GameManager.instance.ingredientiExtraInseriti = ingredientiAggiuntiContatore;
+            // Only inventory items can have been counted, and the counter never goes below zero;
+            // base items are removed without touching it.
+            if (ingredientiAggiuntiContatore > 0)
+            {
+                ingredientiAggiuntiContatore--;
+                GameManager.instance.ingredientiExtraInseriti = ingredientiAggiuntiContatore;
+            }
         }
 
         // Ri-valuta l'abilitazione del pulsante se ora siamo tornati sotto soglia
