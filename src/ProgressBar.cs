@@ -37,6 +37,7 @@ public class ProgressBar : MonoBehaviour
 
     private AudioSource audioSource; 
     private Coroutine animationCoroutine;
+    private Coroutine pulseCoroutine;
     private Vector3 originalScale;
 
     void Awake()
@@ -80,6 +81,9 @@ public class ProgressBar : MonoBehaviour
             StopCoroutine(animationCoroutine);
         }
 
+        // La pulsazione gira per conto suo e va fermata a parte
+        if (pulseCoroutine != null) StopCoroutine(pulseCoroutine);
+
         if (barContainer != null)
         {
             // Restores the scale in case a pulse was stopped mid-way.
@@ -120,7 +124,7 @@ public class ProgressBar : MonoBehaviour
 
             if (barContainer != null)
             {
-                yield return StartCoroutine(PulseEffect());
+                yield return pulseCoroutine = StartCoroutine(PulseEffect());
             }
         }
 
