@@ -39,6 +39,7 @@ public class SeasonSelectorUI : MonoBehaviour
     [SerializeField] private GameObject contatoriDispensaGO;
 
     private bool transizioneInCorso = false;
+    private bool pulsanteDispensaComparso = false;
 
     [Header("Popup Tutorial")]
     [SerializeField] private Sprite[] immagineTutorialOrto;
@@ -231,5 +232,16 @@ public class SeasonSelectorUI : MonoBehaviour
         // playing.
         if (pulsanteIconaStagione != null) pulsanteIconaStagione.gameObject.SetActive(attivo);
         if (contatoriDispensaGO != null) contatoriDispensaGO.SetActive(attivo);
+        // Il pulsante della dispensa lo accende OrtoUIManager alla soglia: col menu delle stagioni si
+        // nasconde e, tornando in gioco, ricompare solo se era già comparso
+        if (pulsanteVaiAllaDispensa != null)
+        {
+            if (!attivo)
+            {
+                pulsanteDispensaComparso = pulsanteVaiAllaDispensa.activeSelf && GameManager.instance != null && GameManager.instance.isGameActive;
+                pulsanteVaiAllaDispensa.SetActive(false);
+            }
+            else if (pulsanteDispensaComparso) pulsanteVaiAllaDispensa.SetActive(true);
+        }
     }
 }

@@ -142,6 +142,10 @@ public class OrtoTest : Partita
         Esegui(pesca);
         Assert.Equal("6 / 6", Testo("ContatoreFrigo"));
         Assert.Equal(Color.red, Componente<TextMeshProUGUI>("ContatoreFrigo").color);
+        Esegui("click IconaStagione\nwait 1");
+        Assert.False(Attivo("VaiAllaDispensa"));
+        Esegui("click Estate\nwait 1");
+        Assert.True(Attivo("VaiAllaDispensa"));
 
         Esegui("click VaiAllaDispensa\nwait 1.2");
         Assert.Equal("Dispensa", Player.SceneName);

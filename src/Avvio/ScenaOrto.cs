@@ -79,6 +79,7 @@ public static class ScenaOrto
             ("rendererSfondoOrto", sfondoOrto), ("bgPrimavera", Immagine("orto_primavera")), ("bgEstate", Immagine("orto_estate")), ("bgAutunno", Immagine("orto_autunno")), ("bgInverno", Immagine("orto_inverno")),
             ("sfondoIniziale", sfondoIniziale.gameObject), ("pannelloSelezioneStagione", scelta), ("sfondoGioco", sfondoOrto.gameObject),
             ("slotPianta", piante), ("slotArbusto", arbusti), ("slotAlbero", alberi), ("sistemaTastoHome", sistemaHome), ("contatoriDispensaGO", contatori),
+            ("pulsanteVaiAllaDispensa", vaiAllaDispensa.gameObject),
             ("immagineTutorialOrto", new[] { Immagine("tutorial_orto_1", 1600, 900), Immagine("tutorial_orto_2", 1600, 900) }));
 
         Aggiungi<OrtoUIManager>(Crea("OrtoUIManager"), ("pulsanteVaiAllaDispensa", vaiAllaDispensa), ("transitionManager", transizione),
