@@ -39,7 +39,7 @@ public class AspectRatioEnforcer : MonoBehaviour
         float targetRatio = targetAspectRatioX / targetAspectRatioY;
         
         // Calcolo del rapporto dello schermo attuale
-        float currentRatio = (float)Screen.width / (float)Screen.height;
+        float currentRatio = (float)Screen.width / Screen.height;
         
         // Calcolo della scala da applicare al rettangolo della camera
         float scale = currentRatio / targetRatio;

@@ -97,7 +97,7 @@ public class PopupManager : MonoBehaviour
         {
             // Width follows the sprite's aspect ratio: a 4 by 3 sprite at height 600 gets width
             // 800.
-            float proporzione = (float)sprite.bounds.size.x / (float)sprite.bounds.size.y;
+            float proporzione = sprite.bounds.size.x / sprite.bounds.size.y;
             
             float larghezzaCalcolata = altezzaDesiderata * proporzione;
             immaginePopup.rectTransform.sizeDelta = new Vector2(larghezzaCalcolata, altezzaDesiderata);

@@ -119,7 +119,7 @@ public class ValutazioneManager : MonoBehaviour
             if (freqConsigliata <= 0) continue;
             // Example: 3 items with a recommended frequency of 2 gives 1.5. Healthy categories are
             // capped at 1, so going over the frequency earns nothing extra.
-            float indiceConsumo = (float)gruppo.Count() / freqConsigliata;
+            float indiceConsumo = gruppo.Count() / freqConsigliata;
             bool isTossica = gruppo.Key == CategoriaAlimento.ZuccheriDolciumi || gruppo.Key == CategoriaAlimento.Ultraprocessati;
             if (isTossica) puntiFreq += (indiceConsumo > 1f) ? -0.5f : 1f;
             else puntiFreq += Mathf.Min(indiceConsumo, 1f);
