@@ -242,8 +242,7 @@ public class PlantSlot : MonoBehaviour
             float t = tempoPassato / durata;
 
             // Movimento con rallentamento finale
-            Vector3 currentPos = Vector3.Lerp(startPosition, new Vector3(endPosition.x, endPosition.y, startPosition.z), Mathf.Sin(t * Mathf.PI * 0.5f));
-            iconaAnimata.position = currentPos;
+            iconaAnimata.position = Vector3.Lerp(startPosition, new Vector3(endPosition.x, endPosition.y, startPosition.z), Mathf.Sin(t * Mathf.PI * 0.5f));
 
             // Dissolvenza (inizia a scomparire dopo la metà)
             if (t > 0.5f)

@@ -119,8 +119,7 @@ public class ProgressBar : MonoBehaviour
         if (targetValue > 0f) 
         {
             // Normalized value times 100 matches the range scale: 0.75 becomes 75.
-            float punteggioMax = targetValue * 100f;
-            RiproduciAudioPerPunteggio(punteggioMax); 
+            RiproduciAudioPerPunteggio(targetValue * 100f);
 
             if (barContainer != null)
             {

@@ -84,7 +84,7 @@ public class SeasonSelectorUI : MonoBehaviour
     /// Random.Range with ints excludes the upper bound, so 0 to 3 picks among the enum values,
     /// assuming they are numbered 0 to 3.
     /// </summary>
-    public void SelezionaRandom() { Stagione random = (Stagione)UnityEngine.Random.Range(0, 4); ImpostaStagione(random, true); }
+    public void SelezionaRandom() { ImpostaStagione((Stagione)UnityEngine.Random.Range(0, 4), true); }
 
     // Metodo per l'icona In-Game
     public void TornaASelezioneStagione()
