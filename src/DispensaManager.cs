@@ -212,7 +212,7 @@ public class DispensaManager : MonoBehaviour
         AggiornaGraficaPulsante(mostraScaffale);
 
         // Inizializzazione Tutorial Dispensa
-        if (GameManager.instance != null && !GameManager.instance.HaGiaVistoTutorial("Tutorial_Dispensa_Intro"))
+        if (GameManager.instance != null && !GameManager.instance.HaGiaVistoTutorial(TUTORIAL_DISPENSA_ID))
         {
             // controllo safe in caso l'array sia stato dimenticato nell'inspector
             if (immagineTutorialDispensa != null && immagineTutorialDispensa.Length > 0)
@@ -221,7 +221,7 @@ public class DispensaManager : MonoBehaviour
             }
             // Marked as seen even when no images are assigned, so the popup is never offered
             // again.
-            GameManager.instance.SegnaTutorialComeVisto("Tutorial_Dispensa_Intro");
+            GameManager.instance.SegnaTutorialComeVisto(TUTORIAL_DISPENSA_ID);
         }
     }
 
@@ -439,40 +439,39 @@ public class DispensaManager : MonoBehaviour
         return ambienteFrigo.activeSelf;
     }
 
-    public DispensaSlot TrovaSlotLiberoPerZona(int z)
+    public DispensaSlot TrovaSlotLiberoPerZona(int zona)
     {
-        return slotFrigo.FirstOrDefault(s => s.idZona == z && !s.IsOccupied);
+        return slotFrigo.FirstOrDefault(s => s.idZona == zona && !s.IsOccupied);
     }
 
-    private void AggiornaGraficaPulsante(bool s)
+    private void AggiornaGraficaPulsante(bool mostraScaffale)
     {
         if (pulsanteCambiaAmbiente == null)
             return;
 
-        Image iB = pulsanteCambiaAmbiente.GetComponent<Image>();
-        iB.sprite = s ? spriteVediFrigo : spriteVediDispensa;
+        pulsanteCambiaAmbiente.GetComponent<Image>().sprite = mostraScaffale ? spriteVediFrigo : spriteVediDispensa;
     }
 
     public void CambiaAmbiente()
     {
-        bool e = ambienteScaffale.activeSelf;
-        ambienteScaffale.SetActive(!e);
-        ambienteFrigo.SetActive(e);
-        AggiornaGraficaPulsante(!e);
+        bool scaffaleAttivo = ambienteScaffale.activeSelf;
+        ambienteScaffale.SetActive(!scaffaleAttivo);
+        ambienteFrigo.SetActive(scaffaleAttivo);
+        AggiornaGraficaPulsante(!scaffaleAttivo);
     }
 
-    public void SetPulsanteCambiaAmbienteVisibility(bool v)
+    public void SetPulsanteCambiaAmbienteVisibility(bool visibile)
     {
         if (pulsanteCambiaAmbiente != null)
-            pulsanteCambiaAmbiente.gameObject.SetActive(v);
+            pulsanteCambiaAmbiente.gameObject.SetActive(visibile);
     }
 
-    public void IngredienteSelezionato(IngredienteData i)
+    public void IngredienteSelezionato(IngredienteData ingrediente)
     {
         // Ignores additions past the limit; the slot also checks this before opening the detail
         // window.
         if (ingredientiSelezionati.Count >= maxIngredientiSelezionabili) return;
-        ingredientiSelezionati.Add(i);
+        ingredientiSelezionati.Add(ingrediente);
 
         if (AudioManager.instance != null)
             AudioManager.instance.PlayAggiungiLista();
@@ -495,8 +494,7 @@ public class DispensaManager : MonoBehaviour
         for (int i = startIndex; i < endIndex; i++)
         {
             GameObject item = Instantiate(listaItemPrefab, contenitoreLista);
-            TextMeshProUGUI t = item.GetComponent<TextMeshProUGUI>();
-            t.text = "- " + ingredientiSelezionati[i].nomeIngrediente;
+            item.GetComponent<TextMeshProUGUI>().text = "- " + ingredientiSelezionati[i].nomeIngrediente;
         }
         int totPagine = Mathf.CeilToInt(ingredientiSelezionati.Count / (float)elementiPerPagina);
         // An empty list counts as one page, so both arrows stay hidden.
@@ -579,13 +577,13 @@ public class DispensaManager : MonoBehaviour
         
         // This tutorial ID starts with a lowercase 't', unlike the intro one; the stored flag
         // depends on the exact string.
-        if (GameManager.instance != null && !GameManager.instance.HaGiaVistoTutorial("tutorial_Dispensa_Lista"))
+        if (GameManager.instance != null && !GameManager.instance.HaGiaVistoTutorial(TUTORIAL_DISPENSA_LISTA_ID))
         {
             if (immagineListaTutorialDispensa != null && immagineListaTutorialDispensa.Length > 0)
             {
                 PopupManager.instance.MostraPopup(immagineListaTutorialDispensa);
             }
-            GameManager.instance.SegnaTutorialComeVisto("tutorial_Dispensa_Lista");
+            GameManager.instance.SegnaTutorialComeVisto(TUTORIAL_DISPENSA_LISTA_ID);
         }
     }
 
